@@ -99,8 +99,8 @@ namespace RenmeRel
                 eStatus16.Fill = (RegisterValue1[15] == '1') ? scbLightGreen : scbDarkGreen;
                 eStatus17.Fill = (RegisterValue1[14] == '1') ? scbLightGreen : scbDarkGreen;
                 eStatus18.Fill = (RegisterValue1[13] == '1') ? scbLightGreen : scbDarkGreen;
-                eStatus19.Fill = (RegisterValue1[11] == '1') ? scbLightGreen : scbDarkGreen;
-                eStatus20.Fill = (RegisterValue1[12] == '1') ? scbLightGreen : scbDarkGreen;
+                eStatus19.Fill = (RegisterValue1[12] == '1') ? scbLightGreen : scbDarkGreen;
+                eStatus20.Fill = (RegisterValue1[11] == '1') ? scbLightGreen : scbDarkGreen;
 
                 eStatus21.Fill = (RegisterValue1[10] == '1') ? scbLightGreen : scbDarkGreen;
                 eStatus22.Fill = (RegisterValue1[9] == '1') ? scbLightGreen : scbDarkGreen;

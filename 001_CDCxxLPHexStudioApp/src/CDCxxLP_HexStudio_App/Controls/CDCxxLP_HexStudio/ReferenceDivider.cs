@@ -36,6 +36,7 @@ namespace RenmeRel
 
         private void cbDivider_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            e.Handled = true;
             value = 1 << this.cbDivider.SelectedIndex;
             RegisterValue = Utils.DecimalToBin(this.cbDivider.SelectedIndex).PadLeft(2, '0');
         }

@@ -539,6 +539,8 @@ namespace DalrivikController
                 {
                     RegisterDebug rd = obj as RegisterDebug;
                     rd.IsEnabled = MemoryComunicationClass.registerVisibility[1, i];
+                    rd.RegisterNum = i;
+                    rd.DisplayText = "Register " + i;
 
                     registerDebug[deviceNum, i] = rd;
                     i = i + 1;
