@@ -15,6 +15,8 @@ namespace RenmeRel
         #region 变量
         private Size _oriSize;
         private bool SizeDetermined = false;
+        private Storyboard _oStoryboard = new Storyboard();
+        private ColorAnimation myColorAnimation = new ColorAnimation();
         #endregion
         public ExtendedTextBlock()
         {
@@ -79,8 +81,6 @@ namespace RenmeRel
         {
             decimal txtValue = 0.0M;
             string Time = "";
-            Storyboard _oStoryboard = new Storyboard();
-            ColorAnimation myColorAnimation = new ColorAnimation();
             if (!string.IsNullOrEmpty(Message))
             {
                 text = text.Replace(Message, "");
@@ -112,6 +112,7 @@ namespace RenmeRel
 
                 Storyboard.SetTarget(myColorAnimation, tbName);
                 Storyboard.SetTargetProperty(myColorAnimation, new PropertyPath("(TextBlock.Foreground).(SolidColorBrush.Color)"));
+                _oStoryboard.Children.Remove(myColorAnimation);
                 _oStoryboard.Children.Add(myColorAnimation);
 
                 _oStoryboard.RepeatBehavior = RepeatBehavior.Forever;
