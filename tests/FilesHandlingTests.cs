@@ -22,5 +22,19 @@ namespace CDCUN1208LP.Tests
             Assert.Equal("11: B0B", lines[11]);
             Assert.Equal("15: F0F", lines[15]);
         }
+
+        [Fact]
+        public void SaveBitsFileOverwritesAnExistingFile()
+        {
+            string fileName = Path.GetTempFileName();
+            File.WriteAllText(fileName, "old");
+
+            FilesHandlingClass.SaveBitsFile(fileName, 1);
+
+            string[] lines = File.ReadAllLines(fileName);
+            File.Delete(fileName);
+            Assert.Equal(18 * 16, lines.Length);
+            Assert.Equal("OUT1_PD", lines[0]);
+        }
     }
 }

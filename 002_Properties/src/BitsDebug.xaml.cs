@@ -169,6 +169,7 @@ namespace DalrivikController
 
 		catch
 		{
+		    MessageBox.Show("The register could not be written.");
 		}
 	}
 

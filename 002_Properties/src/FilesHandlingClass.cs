@@ -9,7 +9,7 @@ namespace ZenveTia
         public static void OpenFile(string fileName, int device)
         {
 	        FileStream afileStream;
-	        StreamReader astreamReader;
+	        StreamReader astreamReader = null;
 
             try
             {
@@ -32,6 +32,11 @@ namespace ZenveTia
             catch (IOException excp)
             {
                 throw excp;
+            }
+            finally
+            {
+                if (astreamReader != null)
+                    astreamReader.Close();
             }
             astreamReader = null;
         }
@@ -64,7 +69,7 @@ namespace ZenveTia
         public static void OpenBitsFile(string fileName, int device)
         {
 	        FileStream afileStream;
-	        StreamReader astreamReader;
+	        StreamReader astreamReader = null;
 
             try
             {
@@ -86,6 +91,11 @@ namespace ZenveTia
             {
                 throw excp;
             }
+            finally
+            {
+                if (astreamReader != null)
+                    astreamReader.Close();
+            }
             astreamReader = null;
         }
 
@@ -95,7 +105,7 @@ namespace ZenveTia
 		
 			try
 			{
-				FileStream afileStream = File.Open(fileName, FileMode.CreateNew, FileAccess.Write);
+				FileStream afileStream = File.Open(fileName, FileMode.Create, FileAccess.Write);
 				astreamWriter = new StreamWriter(afileStream,Encoding.UTF8);
 
 				for (int i = 0; i < 18*16; i++)

@@ -22,6 +22,7 @@ namespace DalrivikController
         public LedComponent(int color,string name)
         {
             this.InitializeComponent();
+            this.status = (color == 1) ? 1 : 0;
 							
 			if (status == 1)
             {

@@ -182,6 +182,7 @@ namespace DalrivikController
 		    }
 		    catch
 		    {
+		        MessageBox.Show("The register value is not a valid hex number.");
 		    }
 		}
 
@@ -208,8 +209,15 @@ namespace DalrivikController
 
 			if (txtRegValue.Text != "")
 			{
-				valueStr = System.Convert.ToInt32(txtRegValue.Text,16);
-				RegisterValue = IntToN_BitBinString(valueStr,16);;
+				try
+				{
+					valueStr = System.Convert.ToInt32(txtRegValue.Text,16);
+					RegisterValue = IntToN_BitBinString(valueStr,16);;
+				}
+				catch
+				{
+					MessageBox.Show("The register value is not a valid hex number.");
+				}
 			}
 			bd.RegisterValue = RegisterValue;
 
@@ -245,7 +253,14 @@ namespace DalrivikController
 		{
 			if (txtRegValue.Text != "")
 			{
-			    RefreshRegisterDebugTextBox();
+			    try
+			    {
+			        RefreshRegisterDebugTextBox();
+			    }
+			    catch
+			    {
+			        MessageBox.Show("The register value is not a valid hex number.");
+			    }
 			}
 		}
 
@@ -259,6 +274,7 @@ namespace DalrivikController
                 }
                 catch
                 {
+                    MessageBox.Show("The register value is not a valid hex number.");
                 }
             }
 		}

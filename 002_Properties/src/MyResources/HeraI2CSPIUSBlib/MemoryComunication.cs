@@ -205,7 +205,7 @@ namespace ZenveTia
 
 		int	intResult=0;
         
-		ReadRegisterDWord(registerNo, (int)DalrivikController.GUI_Shell.guntSPI_Device, ref intResult);
+		ReadRegisterDWord(registerNo, device, ref intResult);
 		return (ShadowRegister[device, registerNo] >> bitNo) & 0x00000001;
 
 	}
@@ -290,7 +290,7 @@ namespace ZenveTia
 
 		if (bAutoWrite)
         {
-			WriteRegisterDWord(registerNo, (int)DalrivikController.GUI_Shell.guntSPI_Device, ShadowRegister[device, registerNo]);
+			WriteRegisterDWord(registerNo, device, ShadowRegister[device, registerNo]);
         }
 	}
 

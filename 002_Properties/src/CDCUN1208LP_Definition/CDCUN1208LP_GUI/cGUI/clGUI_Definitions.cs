@@ -375,6 +375,7 @@ namespace DalrivikController
             System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(resourceStream);
             xmlReader.XmlResolver = null;
             inVoiceXml.Load(xmlReader);
+            xmlReader.Close();
             advancedList = inVoiceXml.SelectNodes("Registers/Register");
 
 
@@ -723,7 +724,14 @@ namespace DalrivikController
         {
             for (int cnt = 0; cnt < 18; cnt++)
             {
-                MemoryComunicationClass.WriteRegisterDWord(cnt, deviceNum, Convert.ToInt32(registerDebug[deviceNum, cnt].txtRegValue.Text, 16));
+                try
+                {
+                    MemoryComunicationClass.WriteRegisterDWord(cnt, deviceNum, Convert.ToInt32(registerDebug[deviceNum, cnt].txtRegValue.Text, 16));
+                }
+                catch (Exception)
+                {
+                    System.Windows.MessageBox.Show("Register " + cnt + " was not written: its value is not a valid hex number.");
+                }
                 System.Threading.Thread.Sleep(10);
             }
         }
