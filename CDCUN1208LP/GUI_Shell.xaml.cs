@@ -369,24 +369,24 @@ namespace DalrivikController
             List<string> strRegValues = new List<string>();
             System.IO.Stream resourceStream = Application.GetResourceStream(resourcePath).Stream;
             // Create an xml doc object
-            System.Xml.XmlDocument inVoiceXml = new System.Xml.XmlDocument();
-            System.Xml.XmlNodeList advancedList;
+            System.Xml.XmlDocument initXml = new System.Xml.XmlDocument();
+            System.Xml.XmlNodeList registerList;
             int i = 0;
             System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(resourceStream);
             xmlReader.XmlResolver = null;
-            inVoiceXml.Load(xmlReader);
+            initXml.Load(xmlReader);
             xmlReader.Close();
-            advancedList = inVoiceXml.SelectNodes("Registers/Register");
+            registerList = initXml.SelectNodes("Registers/Register");
 
 
-            foreach (System.Xml.XmlNode advancedNode in advancedList)
+            foreach (System.Xml.XmlNode registerNode in registerList)
             {
-                var regNum = advancedNode.Attributes["Num"].Value;
+                var regNum = registerNode.Attributes["Num"].Value;
                 var regVal = "";
-                System.Xml.XmlNodeList bitsList = advancedNode.SelectNodes("Bits");
-                foreach (System.Xml.XmlNode regNode in bitsList)
+                System.Xml.XmlNodeList bitsList = registerNode.SelectNodes("Bits");
+                foreach (System.Xml.XmlNode bitsNode in bitsList)
                 {
-                    regVal = regVal + regNode.InnerText + " ";
+                    regVal = regVal + bitsNode.InnerText + " ";
                 }
                 regVal = regVal.Replace(" ", "");
                 if (!SetRegisterValuesFromInitFile_JustOnce[gtcMainSelectionIndex-1])
@@ -401,7 +401,7 @@ namespace DalrivikController
             strRegValues = null;
 
             resourceStream = null;
-            inVoiceXml = null;
+            initXml = null;
         }
 
         private string IntToN_BitBinString(int value, int noofbits)
@@ -602,7 +602,7 @@ namespace DalrivikController
 
             timerGUI_Read_Half_Sec = new System.Windows.Threading.DispatcherTimer();
             timerGUI_Read_Half_Sec.Interval = new TimeSpan(0, 0, 0, 0, 500);
-            timerGUI_Read_Half_Sec.Tick += new EventHandler(timerGUI_Read_1Sec_Tick);
+            timerGUI_Read_Half_Sec.Tick += new EventHandler(timerGUI_Read_Half_Sec_Tick);
             timerGUI_Read_Half_Sec.IsEnabled = false;
             timerGUI_Read_Half_Sec.Start();
 
@@ -736,7 +736,7 @@ namespace DalrivikController
             }
         }
 
-        private void btnRegZeroAllRegsll_Click(object sender, System.Windows.RoutedEventArgs e)
+        private void btnRegZeroAllRegs_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             for (int cnt = 0; cnt < 18; cnt++)
             {
@@ -744,7 +744,7 @@ namespace DalrivikController
             }
         }
 
-        private void btnRegSetAllRegsll_Click(object sender, System.Windows.RoutedEventArgs e)
+        private void btnRegSetAllRegs_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             for (int cnt = 0; cnt < 18; cnt++)
             {
@@ -947,7 +947,7 @@ namespace DalrivikController
         {
         }
 
-        private void timerGUI_Read_1Sec_Tick(object sender, EventArgs e)
+        private void timerGUI_Read_Half_Sec_Tick(object sender, EventArgs e)
         {
             this.timerGUI_Read_Half_Sec.IsEnabled = false;
             WritePortBit(7, 0, 1); //Enable MODE control of XLMCU selector

@@ -89,7 +89,7 @@ namespace RenmeRel
         }
 
 
-        private void InnerTriangle_MouseUp(object sender, MouseButtonEventArgs e)
+        private void InnerTriangle_MouseDown(object sender, MouseButtonEventArgs e)
         {
             String ctrl = "";
             String RegVal_1 = RegisterValue.Substring(0, 1);
