@@ -59,7 +59,7 @@ namespace DalrivikController
 		        if (led.ReservedBit)
 		            led.tbName.Text = "Reserved";
 		        else
-		            if (registerNum < 18)
+		            if (registerNum < ZenveTia.MemoryComunicationClass.numberOfRegisters)
 		                led.tbName.Text = ZenveTia.MemoryComunicationClass.bitNames[GUI_Shell.gtcMainSelectionIndex - 1, registerNum, i];
 		        i++;
 		    }
@@ -106,7 +106,7 @@ namespace DalrivikController
     
     	private void Update()
     	{
-		if (registerNum >= 18)
+		if (registerNum >= ZenveTia.MemoryComunicationClass.numberOfRegisters)
 			return;
     
     		string xdata="";

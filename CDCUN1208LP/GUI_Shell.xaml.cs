@@ -29,7 +29,7 @@ namespace DalrivikController
 
         public static int gtcMainSelectionIndex = (int)DeviceTypes.CDCUN1204LP;
 
-        public static RegisterDebug[,] registerDebug = new RegisterDebug[2, 18];
+        public static RegisterDebug[,] registerDebug = new RegisterDebug[MemoryComunicationClass.numberOfDevices, MemoryComunicationClass.numberOfRegisters];
 
         public static uint guntI2C_Address;
         public static uint guntSPI_Device;
@@ -306,12 +306,11 @@ namespace DalrivikController
         {
             string strTemp1 = "";
             string regValue = "";
-            int noOfRegisters = 18;
 
             List<string> strRegValues = new List<string>();
 
 
-            for (int cnt = 0; cnt < noOfRegisters; cnt++)
+            for (int cnt = 0; cnt < MemoryComunicationClass.numberOfRegisters; cnt++)
             {
                 strRegValues.Add(IntToN_BitBinString(MemoryComunicationClass.ShadowRegister[deviceNum, cnt], 16));
             }
@@ -524,10 +523,10 @@ namespace DalrivikController
 
         private void WriteAll()
         {
-            for (int i = 0; i < 18; i++)
+            for (int i = 0; i < MemoryComunicationClass.numberOfRegisters; i++)
             {
                 MemoryComunicationClass.WriteRegisterDWord(i, deviceNum, MemoryComunicationClass.ShadowRegister[deviceNum, i]);
-                System.Threading.Thread.Sleep(10);
+                System.Threading.Thread.Sleep(MemoryComunicationClass.DELAY);
             }
         }
 
@@ -545,7 +544,7 @@ namespace DalrivikController
 
                     registerDebug[deviceNum, i] = rd;
                     i = i + 1;
-                    if (i >= 18)
+                    if (i >= MemoryComunicationClass.numberOfRegisters)
                         break;
                 }
             }
@@ -553,7 +552,7 @@ namespace DalrivikController
 
         public void refreshAllDiagRegisters()
         {
-            for (int cnt = 0; cnt < 18; cnt++)
+            for (int cnt = 0; cnt < MemoryComunicationClass.numberOfRegisters; cnt++)
                 refreshDiagRegister(cnt);
         }
 
@@ -722,7 +721,7 @@ namespace DalrivikController
 
         private void btnRegWriteAll_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            for (int cnt = 0; cnt < 18; cnt++)
+            for (int cnt = 0; cnt < MemoryComunicationClass.numberOfRegisters; cnt++)
             {
                 try
                 {
@@ -732,13 +731,13 @@ namespace DalrivikController
                 {
                     System.Windows.MessageBox.Show("Register " + cnt + " was not written: its value is not a valid hex number.");
                 }
-                System.Threading.Thread.Sleep(10);
+                System.Threading.Thread.Sleep(MemoryComunicationClass.DELAY);
             }
         }
 
         private void btnRegZeroAllRegs_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            for (int cnt = 0; cnt < 18; cnt++)
+            for (int cnt = 0; cnt < MemoryComunicationClass.numberOfRegisters; cnt++)
             {
                 registerDebug[deviceNum, cnt].txtRegValue.Text = "0000";
             }
@@ -746,7 +745,7 @@ namespace DalrivikController
 
         private void btnRegSetAllRegs_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            for (int cnt = 0; cnt < 18; cnt++)
+            for (int cnt = 0; cnt < MemoryComunicationClass.numberOfRegisters; cnt++)
             {
                 registerDebug[deviceNum, cnt].txtRegValue.Text = "FFFF";
             }
@@ -912,7 +911,7 @@ namespace DalrivikController
             {
                 this.timerGUI_Read_Half_Sec.IsEnabled = true;
                 WritePortBit(7, 0, 0); //Disable MODE control of XLMCU selector
-                for (int cnt = 0; cnt < 18; cnt++)
+                for (int cnt = 0; cnt < MemoryComunicationClass.numberOfRegisters; cnt++)
                 {
                     MemoryComunicationClass.ShadowRegister[deviceNum, cnt] = MemoryComunicationClass.ReadRegisterDWord(cnt, deviceNum, ref status);
                 }
@@ -1020,7 +1019,7 @@ namespace DalrivikController
             int i, status;
             bool bRW_OnOneReg = false;
 
-            for (i = 0; i < 18; i++)
+            for (i = 0; i < MemoryComunicationClass.numberOfRegisters; i++)
             {
                 status = 0;
                 MemoryComunicationClass.ShadowRegister[deviceNum, i] = MemoryComunicationClass.ReadRegisterDWord(i, deviceNum, ref status);

@@ -141,7 +141,7 @@ namespace DalrivikController
 
         private void RefreshRegisterDebugTextBox()
         {
-            if (registerNum < 18)
+            if (registerNum < MemoryComunicationClass.numberOfRegisters)
             {
                 int i;
                 i = System.Convert.ToInt32(txtRegValue.Text,16);
@@ -201,7 +201,7 @@ namespace DalrivikController
 			bd.Owner = Window.GetWindow(this);
 
 			bd.RefreshBitsDebug(RegisterNum, DeviceNum);
-                    if (RegisterNum < 18)
+                    if (RegisterNum < MemoryComunicationClass.numberOfRegisters)
                     {
                         bd.ReservedBit(MemoryComunicationClass.bitReserved[GUI_Shell.gtcMainSelectionIndex - 1, RegisterNum]);
                     }
@@ -221,7 +221,7 @@ namespace DalrivikController
 			}
 			bd.RegisterValue = RegisterValue;
 
-			if (registerNum < 18)
+			if (registerNum < MemoryComunicationClass.numberOfRegisters)
 			{
 				bd.led0.ToolTip = MemoryComunicationClass.strBitToolTip[registerNum,0];
 				bd.led1.ToolTip = MemoryComunicationClass.strBitToolTip[registerNum,1];

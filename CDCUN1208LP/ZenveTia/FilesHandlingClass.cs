@@ -50,7 +50,7 @@ namespace ZenveTia
                 FileStream afileStream = File.Open(fileName, FileMode.Create, FileAccess.Write);
                 astreamWriter = new StreamWriter(afileStream, Encoding.UTF8);
 
-                for (int i = 0; i < 18; i++)
+                for (int i = 0; i < MemoryComunicationClass.numberOfRegisters; i++)
                 {
                     if (i < 16)
                         astreamWriter.WriteLine(i + ": " + MemoryComunicationClass.ReadShadowRegister(i,device).ToString("X"));
@@ -108,7 +108,7 @@ namespace ZenveTia
 				FileStream afileStream = File.Open(fileName, FileMode.Create, FileAccess.Write);
 				astreamWriter = new StreamWriter(afileStream,Encoding.UTF8);
 
-				for (int i = 0; i < 18*16; i++)
+				for (int i = 0; i < MemoryComunicationClass.numberOfRegisters*16; i++)
 			    		astreamWriter.WriteLine(MemoryComunicationClass.bitNames[device,i/16,i%16]);
 
 				astreamWriter.Close();
