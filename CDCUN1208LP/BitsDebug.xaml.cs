@@ -9,7 +9,7 @@ namespace DalrivikController
     /// <summary>
     /// Interaction logic for BitsDebug.xaml
     /// </summary>
-    public partial class BitsDebug : Window, System.Windows.Markup.IComponentConnector
+    public partial class BitsDebug : Window
     {
         private Action ParentCallbackOnClose;
     

@@ -492,7 +492,7 @@ namespace DalrivikController
                 return;
             }
 
-            regVal = regVal_OPposit = 0;
+            regVal = 0;
             regVal_OPposit = 65535;
 
             for (int i = strBitArray.Length - 1; i >= 0; i--)
@@ -765,7 +765,7 @@ namespace DalrivikController
 
         private void btnInitialization_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            System.Uri resourceLocater = new System.Uri("InitFiles/Init_CDCUN1208LP.xml", System.UriKind.Relative); ;
+            System.Uri resourceLocater = new System.Uri("InitFiles/Init_CDCUN1208LP.xml", System.UriKind.Relative);
 
             switch (gtcMainSelectionIndex)
             {
@@ -963,8 +963,6 @@ namespace DalrivikController
 
             this.Cursor = System.Windows.Input.Cursors.Wait;
 
-            System.Uri resourceLocater = new System.Uri("InitFiles/Init_CDCUN1204LP.xml", System.UriKind.Relative);
-
             switch (tcMain.SelectedIndex)
             {
                 case (int)DeviceTypes.CDCUN1204LP:
@@ -979,7 +977,6 @@ namespace DalrivikController
                 case (int)DeviceTypes.CDCUN1208LP:
                     gtcMainSelectionIndex = (int)DeviceTypes.CDCUN1208LP;
                     guiConfigFile = ("CDCUN1208LP*.ini");
-                    DIAG_CDCUN120XLP.Header = "CDCUN1208LP Registers";
                     eCDCUN1208LP.Fill = s1;
                     eCDCUN1204LP.Fill = s2;
                     DIAG_CDCUN120XLP.Header = "CDCUN1208LP Registers";
@@ -1017,7 +1014,6 @@ namespace DalrivikController
             this.Cursor = System.Windows.Input.Cursors.Wait;
 
             int i, status;
-            bool bRW_OnOneReg = false;
 
             for (i = 0; i < MemoryComunicationClass.numberOfRegisters; i++)
             {

@@ -9,7 +9,7 @@ namespace DalrivikController
   
     
     
-    public partial class LedComponent : UserControl, System.Windows.Markup.IComponentConnector
+    public partial class LedComponent : UserControl
     {
         public int status = 0;
         private bool _read_only_bit = false;

@@ -10,7 +10,7 @@ namespace DalrivikController
     using ZenveTia;
     
     
-    public partial class RegisterDebug : UserControl, System.Windows.Markup.IComponentConnector
+    public partial class RegisterDebug : UserControl
     {
         public static readonly DependencyProperty DisplayTextProperty =
         DependencyProperty.Register("DisplayText", typeof(string), typeof(RegisterDebug),
@@ -212,7 +212,7 @@ namespace DalrivikController
 				try
 				{
 					valueStr = System.Convert.ToInt32(txtRegValue.Text,16);
-					RegisterValue = IntToN_BitBinString(valueStr,16);;
+					RegisterValue = IntToN_BitBinString(valueStr,16);
 				}
 				catch
 				{

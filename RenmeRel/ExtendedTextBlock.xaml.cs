@@ -31,7 +31,6 @@ namespace RenmeRel
 
         protected override Size MeasureOverride(Size constraint)
         {
-            var ttt = new ScaleTransform(constraint.Width / _oriSize.Width, constraint.Height / _oriSize.Height);
             return base.MeasureOverride(constraint);
         }
 
@@ -80,7 +79,6 @@ namespace RenmeRel
         private void ChangeForeColor(string strValue)
         {
             decimal txtValue = 0.0M;
-            string Time = "";
             if (!string.IsNullOrEmpty(Message))
             {
                 text = text.Replace(Message, "");

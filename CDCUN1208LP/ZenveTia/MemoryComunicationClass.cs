@@ -318,19 +318,19 @@ namespace ZenveTia
 		switch (portNo)
 		{
             case 0:
-                portdata = (gPortWriteOnlyShadow & 0xFFFFFF00) | ((long)portValue);
+                portdata = (gPortWriteOnlyShadow & 0xFFFFFF00) | portValue;
                 MemoryComunicationClass.WriteAllPorts(portdata);
                 break;
             case 1:
-                portdata = (gPortWriteOnlyShadow & 0xFFFF00FF) | ((long)(portValue << 8));
+                portdata = (gPortWriteOnlyShadow & 0xFFFF00FF) | (portValue << 8);
                 MemoryComunicationClass.WriteAllPorts(portdata);
 				break;
             case 2:
-                portdata = (gPortWriteOnlyShadow & 0xFF00FFFF) | ((long)(portValue << 16));
+                portdata = (gPortWriteOnlyShadow & 0xFF00FFFF) | (portValue << 16);
                 MemoryComunicationClass.WriteAllPorts(portdata);
 				break;
             case 3:
-                portdata = (gPortWriteOnlyShadow & 0x00FFFFFF) | ((long)(portValue << 24));
+                portdata = (gPortWriteOnlyShadow & 0x00FFFFFF) | (portValue << 24);
                 MemoryComunicationClass.WriteAllPorts(portdata);
 				break;
 		}
